@@ -64,6 +64,7 @@ public partial class RMScript : RandomMap
         string overrideFlag = "true";
         string triggerLoc = null;
         int forceSpawnTriggerID = -1;
+        int loopTriggerID = -1;
         int spawnTriggerID = -1;
         int armyID = -1;
 
@@ -118,13 +119,13 @@ public partial class RMScript : RandomMap
             if (bForceArmy == true)
             {
                 // The loop trigger re-sends the deploy army to the target every 19 seconds. Its ID
-                // is not kept, and the move trigger does not reference it.
-                CreateTrigger(prefix + m_CurrentCampIndex + "_TRIGGER_LOOP", false, false, true);
+                // is handed to the move trigger's effect.
+                loopTriggerID = CreateTrigger(prefix + m_CurrentCampIndex + "_TRIGGER_LOOP", false, false, true);
                 TriggerCondition_Timer(19.0f);
                 TriggerEffect_ArmyMove(playerID, deployArmyID, strTargetLoc, "true");
             }
             forceSpawnTriggerID = CreateTrigger(prefix + m_CurrentCampIndex + "_TRIGGER_MOVE", false, false);
-            TriggerEffect_ArmyMove(playerID, deployArmyID, strTargetLoc, "true");
+            TriggerEffect_ArmyMove(playerID, deployArmyID, strTargetLoc, "true", loopTriggerID);
         }
 
         // Create a spawn trigger
@@ -141,9 +142,7 @@ public partial class RMScript : RandomMap
 
         if (MaintainCount > 0)
         {
-            // This check uses "<=", so up to MaintainCount + 1 units can exist. The location
-            // version uses "<" and caps at MaintainCount.
-            TriggerCondition_PlayerUnitCount(playerID, strDeployUnit, "<=", MaintainCount);
+            TriggerCondition_PlayerUnitCount(playerID, strDeployUnit, "<", MaintainCount);
         }
 
         if (!string.IsNullOrEmpty(strReqQuestVar))
@@ -151,9 +150,7 @@ public partial class RMScript : RandomMap
             TriggerCondition_QuestVarCheck(strReqQuestVar, "==", 0);
         }
 
-        // The cap is the literal 180 rather than m_MaxPopAllowed, so changing that field does not
-        // change when camps stop spawning.
-        TriggerCondition_PlayerPopulation(playerID, "<", 180);
+        TriggerCondition_PlayerPopulation(playerID, "<", m_MaxPopAllowed);
         // Every camp stops spawning once the ATTACK_COMPLETE quest variable becomes nonzero,
         // whatever its own quest variable says.
         TriggerCondition_QuestVarCheck("ATTACK_COMPLETE", "==", 0);
@@ -263,8 +260,8 @@ public partial class RMScript : RandomMap
                 TriggerEffect_ArmyMove(playerID, deployArmyID, strTargetLoc, "true");
             }
             targetTriggerID = CreateTrigger(prefix + m_CurrentCampIndex + "_TRIGGER_MOVE", false, false);
-            // Unlike the area version, the move effect here is passed the loop trigger ID, which
-            // is -1 when bForceArmy is false.
+            // As in the area version, the move effect is passed the loop trigger ID, which is -1
+            // when bForceArmy is false.
             TriggerEffect_ArmyMove(playerID, deployArmyID, strTargetLoc, "true", forcedSpawnTriggerID);
         }
 
@@ -294,7 +291,7 @@ public partial class RMScript : RandomMap
             TriggerCondition_QuestVarCheck(strReqQuestVar, "==", 0);
         }
 
-        TriggerCondition_PlayerPopulation(playerID, "<", 180);
+        TriggerCondition_PlayerPopulation(playerID, "<", m_MaxPopAllowed);
         TriggerCondition_QuestVarCheck("ATTACK_COMPLETE", "==", 0);
 
         TriggerEffect_ArmyDeploy(playerID, deployArmyID, strDeployUnit, triggerLoc, 1, overrideFlag);

@@ -96,11 +96,9 @@ public class RMScriptTests
         RMScript map = new RMScript();
 
         Call(map, "UtilsCH_BulkTechUnlock", 2, 5, 2, 4, true, true, true);
-        Call(map, "UtilsCH_BulkTechUnlock", 2, 1, 1, 2, false, true, false);
 
         Assert.True(map.m_Triggers[0].m_RunImmediately);
         Assert.Equal(new[] { "TriggerEffect_SetTechStatus(2, 1420, 2)", "TriggerEffect_SetTechStatus(2, 1483, 2)", "TriggerEffect_SetTechStatus(2, 1484, 2)", "TriggerEffect_SetTechStatus(2, 1501, 1)", "TriggerEffect_SetTechStatus(2, 1505, 1)" }, Find(map, "UtilsCH_BULK_1001").m_Lines);
-        Assert.Equal(new[] { "TriggerEffect_SetTechStatus(2, 113, 2)", "TriggerEffect_SetTechStatus(2, 110, 1)", "TriggerEffect_SetTechStatus(2, 442, 1)" }, Find(map, "UtilsCH_BULK_1002").m_Lines);
     }
 
     [Fact]

@@ -63,7 +63,7 @@ public partial class RMScript : RandomMap
         string prefix = "UtilsCA_CAMPA_";
         string overrideFlag = "true";
         string triggerLoc = null;
-        int forceSpawnTriggerID = -1;
+        int moveTriggerID = -1;
         int loopTriggerID = -1;
         int spawnTriggerID = -1;
         int armyID = -1;
@@ -124,7 +124,7 @@ public partial class RMScript : RandomMap
                 TriggerCondition_Timer(19.0f);
                 TriggerEffect_ArmyMove(playerID, deployArmyID, strTargetLoc, "true");
             }
-            forceSpawnTriggerID = CreateTrigger(prefix + m_CurrentCampIndex + "_TRIGGER_MOVE", false, false);
+            moveTriggerID = CreateTrigger(prefix + m_CurrentCampIndex + "_TRIGGER_MOVE", false, false);
             TriggerEffect_ArmyMove(playerID, deployArmyID, strTargetLoc, "true", loopTriggerID);
         }
 
@@ -157,11 +157,11 @@ public partial class RMScript : RandomMap
 
         TriggerEffect_ArmyDeploy(playerID, deployArmyID, strDeployUnit, triggerLoc, 1, overrideFlag);
 
-        if (forceSpawnTriggerID > -1)
+        if (moveTriggerID > -1)
         {
             // After each deploy, the move trigger is fired so that the new units head for
             // strTargetLoc.
-            TriggerEffect_FireEvent(forceSpawnTriggerID);
+            TriggerEffect_FireEvent(moveTriggerID);
         }
 
         // If there was a start delay add a trigger for that
@@ -195,8 +195,8 @@ public partial class RMScript : RandomMap
         string prefix = "UtilsCA_CAMPL_";
         string overrideFlag = "true";
         string triggerLoc = null;
-        int forcedSpawnTriggerID = -1;
-        int targetTriggerID = -1;
+        int loopTriggerID = -1;
+        int moveTriggerID = -1;
         int spawnTriggerID = -1;
         int spawnArmyID = -1;
 
@@ -255,14 +255,14 @@ public partial class RMScript : RandomMap
             // Create a looping trigger for when we're force moving the army
             if (bForceArmy == true)
             {
-                forcedSpawnTriggerID = CreateTrigger(prefix + m_CurrentCampIndex + "_TRIGGER_LOOP", false, false, true);
+                loopTriggerID = CreateTrigger(prefix + m_CurrentCampIndex + "_TRIGGER_LOOP", false, false, true);
                 TriggerCondition_Timer(nLoopDelay);
                 TriggerEffect_ArmyMove(playerID, deployArmyID, strTargetLoc, "true");
             }
-            targetTriggerID = CreateTrigger(prefix + m_CurrentCampIndex + "_TRIGGER_MOVE", false, false);
+            moveTriggerID = CreateTrigger(prefix + m_CurrentCampIndex + "_TRIGGER_MOVE", false, false);
             // As in the area version, the move effect is passed the loop trigger ID, which is -1
             // when bForceArmy is false.
-            TriggerEffect_ArmyMove(playerID, deployArmyID, strTargetLoc, "true", forcedSpawnTriggerID);
+            TriggerEffect_ArmyMove(playerID, deployArmyID, strTargetLoc, "true", loopTriggerID);
         }
 
         // Create a spawn trigger
@@ -296,9 +296,9 @@ public partial class RMScript : RandomMap
 
         TriggerEffect_ArmyDeploy(playerID, deployArmyID, strDeployUnit, triggerLoc, 1, overrideFlag);
 
-        if (targetTriggerID > -1)
+        if (moveTriggerID > -1)
         {
-            TriggerEffect_FireEvent(targetTriggerID);
+            TriggerEffect_FireEvent(moveTriggerID);
         }
 
         // If there was a start delay add a trigger for that

@@ -381,16 +381,14 @@ public partial class RMScript : RandomMap
         // town centers of players 2 and 4, and the named commander of player 7.
         CreateTrigger("__PROTIP_DEMO_END", true, false, false, 4, false, false);
 
-        // Despite the variable names, these are enemy player slots, not the human player.
-        int humanPlayerID = 2;
-        int humanPlayerIDAlt = 4;
-        int geushaPow = 7;
+        int enemyPlayerIDAlt = 4;
+        int commanderPlayerID = 7;
 
-        TriggerCondition_PlayerUnitCount(humanPlayerID, "Pe_Bldg_WarAcademy", "<", 1);
-        TriggerCondition_PlayerUnitCount(humanPlayerIDAlt, "Pe_Bldg_WarAcademy", "<", 1);
-        TriggerCondition_PlayerUnitCount(humanPlayerID, "Pe_Bldg_TownCenter", "<", 1);
-        TriggerCondition_PlayerUnitCount(humanPlayerIDAlt, "Pe_Bldg_TownCenter", "<", 1);
-        TriggerCondition_PlayerUnitCount(geushaPow, "GaumataLieutenant", "<", 1);
+        TriggerCondition_PlayerUnitCount(m_EnemyPlayerID, "Pe_Bldg_WarAcademy", "<", 1);
+        TriggerCondition_PlayerUnitCount(enemyPlayerIDAlt, "Pe_Bldg_WarAcademy", "<", 1);
+        TriggerCondition_PlayerUnitCount(m_EnemyPlayerID, "Pe_Bldg_TownCenter", "<", 1);
+        TriggerCondition_PlayerUnitCount(enemyPlayerIDAlt, "Pe_Bldg_TownCenter", "<", 1);
+        TriggerCondition_PlayerUnitCount(commanderPlayerID, "GaumataLieutenant", "<", 1);
 
         TriggerEffect_ShowProtip("TIP_C04_DemoEnd");
 
